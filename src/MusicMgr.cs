@@ -1,0 +1,228 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+//音效控制类
+public class MusicMgr : MonoBehaviour
+{
+
+    #region 单例模式
+
+    private static MusicMgr _instance;
+
+    public static MusicMgr _Instance
+    {
+        get
+        {
+            return _instance;
+        }
+    }
+
+    #endregion
+
+    public AudioSource bgm; //背景音乐音源播放
+    public AudioSource soundEffect; //音效播放
+    public GameObject soundEffectPrefab; //音效控制预设体
+    public bool bgmMute = false; //背景音乐开关
+    public bool effectMute = false; //音效开关
+
+    #region 初始化
+
+    private void Awake()
+    {
+        if (_instance != null)
+        {
+
+            return;
+        }
+        _instance = this;
+    }
+
+    #endregion
+
+    // Use this for initialization
+    void Start()
+    {
+        PlayBgm(BgmList.bgm);
+    }
+
+    #region 播放音乐
+
+    /// <summary>
+    /// 静音状态设定
+    /// </summary>
+    /// <param name="type"></param>
+    /// <param name="m"></param>
+    public void SetMute(int type, bool m)
+    {
+
+        switch (type)
+        {
+            case (0):
+                bgmMute = m;
+                bgm.mute = bgmMute;
+                break;
+            case (1):
+                effectMute = m;
+                soundEffect.mute = effectMute;
+                break;
+        }
+    }
+
+    /// <summary>
+    /// 播放背景音乐
+    /// </summary>
+    /// <param name="music"></param>
+    public void PlayBgm(BgmList music)
+    {
+        AudioClip ac = null;
+        switch (music)
+        {
+            case BgmList.bgm:
+                ac = Resources.Load<AudioClip>("Music/Bgm/bgm");
+                break;
+        }
+        bgm.clip = ac;
+        bgm.Play();
+    }
+
+    /// <summary>
+    /// 播放音效
+    /// </summary>
+    /// <param name="effect"></param>
+    public void PlaySoundEffect(SoundEffectList effect)
+    {
+        // The universal sound is silent when gameIndex is 1.
+        if (effect == SoundEffectList.universalSound && GameMgr._Instance.gameIndex == 1)
+        {
+            return;
+        }
+
+        AudioClip ac = null;
+        switch (effect)
+        {
+            case SoundEffectList.buttonOnClick:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/buttonOnClick");
+                break;
+            case SoundEffectList.efx_combine_1:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/efx_combine_1");
+                break;
+            case SoundEffectList.efx_combine_2:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/efx_combine_2");
+                break;
+            case SoundEffectList.efx_combine_3:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/efx_combine_3");
+                break;
+            case SoundEffectList.efx_combine_4:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/efx_combine_4");
+                break;
+            case SoundEffectList.efx_combine_5:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/efx_combine_5");
+                break;
+            case SoundEffectList.efx_combine_6:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/efx_combine_6");
+                break;
+            case SoundEffectList.efx_combine_7:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/efx_combine_7");
+                break;
+            case SoundEffectList.efx_combine_8:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/efx_combine_8");
+                break;
+            case SoundEffectList.efx_combine_9:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/efx_combine_9");
+                break;
+            case SoundEffectList.gameOver:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/gameOver");
+                break;
+            case SoundEffectList.merger:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/merger");
+                break;
+            case SoundEffectList.noMerger:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/noMerger");
+                break;
+            case SoundEffectList.firstOnClick:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/firstOnClick");
+                break;
+
+            case SoundEffectList.universalSound:
+                ac = Resources.Load<AudioClip>("Music/SoundEffect/universalSound");
+                break;
+            case SoundEffectList.getCoin:
+                // Only getCoin checks effectMute, because it plays on its own instantiated source
+                // that the mute flag on soundEffect does not reach.
+                if (effectMute)
+                {
+                    return;
+                }
+                // Each pooled clip gets its own AudioSource, which is destroyed after 2 s, so
+                // longer clips are cut off.
+                GameObject obj_1 = Instantiate(soundEffectPrefab, transform);
+                obj_1.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/getCoin");
+                obj_1.GetComponent<AudioSource>().Play();
+                StartCoroutine(DestroyObj(obj_1));
+                break;
+            case SoundEffectList.goodJob:
+                GameObject obj_2 = Instantiate(soundEffectPrefab, transform);
+                obj_2.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/voicce_hit03_goodjob");
+                obj_2.GetComponent<AudioSource>().Play();
+                obj_2.GetComponent<AudioSource>().volume = 0.2f;
+                StartCoroutine(DestroyObj(obj_2));
+                break;
+            case SoundEffectList.destroyStar:
+                GameObject obj_3 = Instantiate(soundEffectPrefab, transform);
+                obj_3.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/destroyStar");
+                obj_3.GetComponent<AudioSource>().Play();
+                StartCoroutine(DestroyObj(obj_3));
+                break;
+            case SoundEffectList.clear_10:
+                GameObject obj_4 = Instantiate(soundEffectPrefab, transform);
+                obj_4.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/clear_10");
+                obj_4.GetComponent<AudioSource>().Play();
+                StartCoroutine(DestroyObj(obj_4));
+                break;
+            case SoundEffectList.clear_11:
+                GameObject obj_5 = Instantiate(soundEffectPrefab, transform);
+                obj_5.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/clear_11");
+                obj_5.GetComponent<AudioSource>().Play();
+                StartCoroutine(DestroyObj(obj_5));
+                break;
+            case SoundEffectList.clear_12:
+                GameObject obj_6 = Instantiate(soundEffectPrefab, transform);
+                obj_6.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/clear_12");
+                obj_6.GetComponent<AudioSource>().Play();
+                StartCoroutine(DestroyObj(obj_6));
+                break;
+        }
+        // The clear_10 to clear_12 cases are missing from this list, so they also set and play
+        // soundEffect with ac still null.
+        if (effect != SoundEffectList.getCoin
+            && effect != SoundEffectList.goodJob
+            && effect != SoundEffectList.destroyStar)
+        {
+            soundEffect.clip = ac;
+            soundEffect.Play();
+        }
+    }
+
+    #endregion
+
+    #region 按钮音效
+
+    /// <summary>
+    /// 按钮点击发出的声音
+    /// </summary>
+    public void ButtonOnClickSound()
+    {
+        PlaySoundEffect(SoundEffectList.buttonOnClick);
+    }
+
+    #endregion
+
+    IEnumerator DestroyObj(GameObject obj)
+    {
+        yield return new WaitForSeconds(2);
+        Destroy(obj);
+    }
+
+
+}
