@@ -812,9 +812,9 @@ public class DestroyStarGameMgr : MonoBehaviour
             {
                 case 0:
                     wordArtText.gameObject.SetActive(false);
-                    // Only groups of exactly 10, exactly 11, or more than 12 show art. A group of
-                    // 12, or fewer than 10, returns here without changing anything.
-                    if (num > 12) 
+                    // Groups of 10, 11, and 12 or more show art. Fewer than 10 return here without
+                    // changing anything.
+                    if (num >= 12) 
                     {
                         wordArt.sprite = wordArtList[2];
                         MusicMgr._Instance.PlaySoundEffect(SoundEffectList.clear_12);

@@ -160,6 +160,14 @@ public class HttpPostInstruct : MonoBehaviour
                 UserInfo._Instance.InitUserInfo(jsonObj_2);
                 break;
             case (PostInstruct.Probability):
+                // A reply after the 0.85 s timeout is dropped, as the caller already got "no
+                // packet"; one in time marks itself arrived, so the pending timer only resets.
+                if (isWaitTimeOut)
+                {
+                    isWaitTimeOut = false;
+                    return;
+                }
+                isNoWaitTimeOut = true;
                 //下发红包
                 //是否可以发红包 不可以：fals 可以：true
                 JsonData jsonobj_3 = jsonObj_1["result"]["is_send"];

@@ -193,11 +193,13 @@ public class MusicMgr : MonoBehaviour
                 StartCoroutine(DestroyObj(obj_6));
                 break;
         }
-        // The clear_10 to clear_12 cases are missing from this list, so they also set and play
-        // soundEffect with ac still null.
+        // Effects that play on their own instantiated source leave the shared soundEffect alone.
         if (effect != SoundEffectList.getCoin
             && effect != SoundEffectList.goodJob
-            && effect != SoundEffectList.destroyStar)
+            && effect != SoundEffectList.destroyStar
+            && effect != SoundEffectList.clear_10
+            && effect != SoundEffectList.clear_11
+            && effect != SoundEffectList.clear_12)
         {
             soundEffect.clip = ac;
             soundEffect.Play();

@@ -312,9 +312,9 @@ public class RedPacketWindowAction : MonoBehaviour
     {
         float playSound = 15;
         double addNum = 0;
-        // The coin animation adds 1/50 of the total per tick. When the total is under 50, add
-        // truncates to 0 and this loop never ends.
-        int add = (int) (RedPacketMgr._Instance.RedPacketAddNum / 50.0);
+        // The coin animation adds 1/50 of the total per tick, and at least 1 so a total under 50
+        // still ends.
+        int add = Mathf.Max(1, (int) (RedPacketMgr._Instance.RedPacketAddNum / 50.0));
 
 
         while (addNum < RedPacketMgr._Instance.RedPacketAddNum)

@@ -38,8 +38,10 @@ public class StopWindowAchievementModel : MonoBehaviour
 
     void UpdateGameInfo()
     {
-        // Defaults shown before any record is saved: tile 5 and level 1.
-        numberGameInfo.text = PlayerPrefs.GetInt("PlayerMaxNumBtnNum",5).ToString();
+        // Defaults shown before any record is saved: tile 5 and level 1. The best tile is stored
+        // encrypted, as GameMgr writes it.
+        string defaultNum = EncryptionAndDecryption.MD5Encrypt("5");
+        numberGameInfo.text = EncryptionAndDecryption.MD5Decrypt(PlayerPrefs.GetString("PlayerMaxNumBtnNum", defaultNum));
         destroyStarGameInfo.text = PlayerPrefs.GetInt("StarLevel",1).ToString();
     }
 

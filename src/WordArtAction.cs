@@ -31,6 +31,9 @@ public class WordArtAction : MonoBehaviour
 
     public void ShowWordArt()
     {
+        // A hide still pending from an earlier call is cancelled, so a quick second call is shown
+        // for its full time.
+        CancelInvoke("HideWordArt");
         gameObject.SetActive(true);
         wordArt.transform.localScale = Vector3.zero;
         wordArt.transform.localPosition = new Vector3(0, -75, 0);
@@ -43,8 +46,6 @@ public class WordArtAction : MonoBehaviour
         wordArt.transform.DOLocalMove(new Vector3(0, 45, 0), wordArtTime);
         wordArt.transform.DOScale(1.4f, wordArtTime);
 
-        // When ShowWordArt is called again within 0.8 s, earlier Invokes are not cancelled, so the
-        // art can be hidden early.
         Invoke("HideWordArt", wordArtAllTime);
     }
 

@@ -20,7 +20,7 @@ namespace UnityEngine
         static readonly List<Routine> routines = new List<Routine>();
         static readonly List<InvokeCall> invokes = new List<InvokeCall>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-        static bool building;
+        static bool building, inFrame;
         static int frame;
 
         class Routine { public MonoBehaviour owner; public IEnumerator body; public int frame; public double until; public AsyncOperation wait; public bool dead; }
@@ -44,6 +44,7 @@ namespace UnityEngine
         {
             frame++;
             Time.now = frame / 60.0;
+            inFrame = true;
             List<MonoBehaviour> all = Behaviours();
             foreach (MonoBehaviour mb in all)
             {
@@ -83,6 +84,7 @@ namespace UnityEngine
                     loadingOperation = null;
                 }
             }
+            inFrame = false;
             if (pendingScene != null) Load();
         }
 
@@ -90,6 +92,13 @@ namespace UnityEngine
         public static void Broadcast(string method, params object[] args)
         {
             foreach (MonoBehaviour mb in Behaviours()) if (Live(mb)) Call(mb, method, args);
+        }
+
+        /// <summary>Replaces the scene: at the end of the frame, or at once between frames.</summary>
+        internal static void Load(string scene)
+        {
+            pendingScene = scene;
+            if (!inFrame) Load();
         }
 
         static void Load()

@@ -1,5 +1,6 @@
 // Stand-in for Unity's scene manager (UnityEngine.SceneManagement): the host registers each scene
-// as the code that builds it; a load replaces the scene at the end of the frame. Not the engine.
+// as the code that builds it; a load replaces the scene at the end of the frame
+// (between frames, at once). Not the engine.
 using System;
 
 namespace UnityEngine.SceneManagement
@@ -12,7 +13,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName)
         {
             PlayerLoop.loadingOperation = null;
-            PlayerLoop.pendingScene = sceneName;
+            PlayerLoop.Load(sceneName);
         }
 
         /// <summary>Progress rises by 0.3 a frame up to 0.9, then waits for allowSceneActivation.</summary>
