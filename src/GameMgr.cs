@@ -1197,6 +1197,14 @@ public class GameMgr : MonoBehaviour
     }
 
     /// <summary>
+    /// JudgeFingerTip's Invoke can only call a method without parameters: any mergeable tile.
+    /// </summary>
+    private void ShowFingerTip()
+    {
+        ShowFingerTip(-1);
+    }
+
+    /// <summary>
     /// 显示指引点击
     /// </summary>
     /// <param name="targetNum">-1任意可合成的方块：

@@ -62,7 +62,8 @@ namespace UnityEngine
                 if (i.dead || Time.now + 1e-6 < i.due) continue;
                 if (i.repeat < 0) i.dead = true;
                 else i.due += i.repeat;
-                Call(i.owner, i.method);
+                if (Method(i.owner.GetType(), i.method, 0) == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
+                else Call(i.owner, i.method);
             }
             routines.RemoveAll(r => r.dead);
             invokes.RemoveAll(i => i.dead);
