@@ -35,6 +35,12 @@ public sealed class Game : IDisposable
         return new object[] { "NoviceGuidance", "False", "LocalNumData", data, "LocalMaxNum", cells.Max(r => r.Max()) };
     }
 
+    /// <summary>The server's user info as the Android layer hands it back.</summary>
+    public const string UserInfo = "{\"status\":200,\"result\":{\"id\":7,\"uname\":\"小明\",\"pic\":\"p.png\",\"gold\":12345,"
+        + "\"withdraw_rule\":[{\"id\":1,\"money\":0.3,\"continue_login\":8},{\"id\":3,\"money\":5,\"continue_login\":12}],"
+        + "\"isOldUser\":true,\"signed_finish\":false,\"is_signed\":0,"
+        + "\"daily_gold\":[{\"gold\":1,\"finish\":true},{\"gold\":2,\"finish\":true},{\"gold\":3,\"finish\":false}]}}";
+
     void Record(string condition, string stackTrace, LogType type)
     {
         Log.Add(condition);
