@@ -35,6 +35,22 @@ public sealed class Game : IDisposable
         return new object[] { "NoviceGuidance", "False", "LocalNumData", data, "LocalMaxNum", cells.Max(r => r.Max()) };
     }
 
+    /// <summary>A saved star board, rows from top (y 9) to bottom, '.' for no star; missing rows
+    /// are empty.</summary>
+    public static object[] Stars(int level, int score, int target, params string[] rows)
+    {
+        rows = Enumerable.Repeat("..........", 10 - rows.Length).Concat(rows).ToArray();
+        string data = string.Join(",", Enumerable.Range(0, 100).Select(i => rows[9 - i % 10][i / 10] == '.' ? "-1" : rows[9 - i % 10][i / 10].ToString()));
+        return new object[] { "NoviceGuidance", "False", "StarArrData", data, "StarLevel", level, "StarScore", score, "StarTargetScore", target };
+    }
+
+    /// <summary>The star board's colours, rows from top (y 9) to bottom, '.' for no star.</summary>
+    public static string StarRows()
+    {
+        int[,] stars = DestroyStarGameMgr._Instance.starArr;
+        return string.Join("/", Enumerable.Range(0, 10).Select(r => string.Concat(Enumerable.Range(0, 10).Select(x => stars[x, 9 - r] < 0 ? "." : stars[x, 9 - r].ToString()))));
+    }
+
     /// <summary>The server's user info as the Android layer hands it back.</summary>
     public const string UserInfo = "{\"status\":200,\"result\":{\"id\":7,\"uname\":\"小明\",\"pic\":\"p.png\",\"gold\":12345,"
         + "\"withdraw_rule\":[{\"id\":1,\"money\":0.3,\"continue_login\":8},{\"id\":3,\"money\":5,\"continue_login\":12}],"
