@@ -37,6 +37,7 @@ public static class Host
             case "send":
                 GameObject target = GameObject.Find(words[1]);
                 if (target == null) Console.WriteLine("no active object " + words[1]);
+                else if (target.GetComponent<Button>() != null && !target.GetComponent<Button>().interactable) Console.WriteLine(words[1] + " is not interactable");
                 else target.SendMessage(words[2], words.Length > 3 ? words[3] : null);
                 break;
             case "pause":

@@ -28,7 +28,7 @@ public class StarBoardTests
         Assert.Equal(3, Stars.starArr.Cast<int>().Distinct().Count());
         string board = Game.StarRows();
 
-        game.Do("send ChangeGameBtn BtnOnClick");
+        game.Do("send ChangeGameBtn BtnOnClick", "send ChangeGameBtn BtnOnClick");
         Assert.False(game.Find<Button>("ChangeGameBtn").interactable);
         game.Do("wait 0.6", "send ChangeGameBtn BtnOnClick", "wait 1");
         Assert.Equal(1, Game.Mgr.gameIndex);

@@ -51,7 +51,7 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float width, height;
+        public float width;
     }
 
     public static class Mathf

@@ -232,6 +232,6 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta;
 
-        public Rect rect { get { return new Rect { width = sizeDelta.x, height = sizeDelta.y }; } }
+        public Rect rect { get { return new Rect { width = sizeDelta.x }; } }
     }
 }
