@@ -22,8 +22,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public override string ToString() { return name; }
-
         /// <summary>Deep-copies the object with its children and components under parent.</summary>
         public static GameObject Instantiate(GameObject original, Transform parent) { return PlayerLoop.Clone(original, parent); }
 
@@ -150,8 +148,6 @@ namespace UnityEngine
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }
 
-        public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
-
         public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
     }
 
@@ -164,7 +160,7 @@ namespace UnityEngine
         public Vector3 localScale = new Vector3(1, 1, 1);
         public Vector3 localEulerAngles;
 
-        public Transform parent { get { return parentField; } set { SetParent(value); } }
+        public Transform parent { get { return parentField; } }
 
         public Transform root { get { return parentField == null ? this : parentField.root; } }
 

@@ -210,7 +210,7 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
-            foreach (InvokeCall i in invokes) if (i.owner == owner && (method == null || i.method == method)) i.dead = true;
+            foreach (InvokeCall i in invokes) if (i.owner == owner && i.method == method) i.dead = true;
         }
 
         internal static void Send(MonoBehaviour mb, string method, object value)
