@@ -203,6 +203,7 @@ public class GameMgr : MonoBehaviour
                     // board, so they stay consistent with it.
                     maxNumBtnNum = PlayerPrefs.GetInt("LocalMaxNum");
                     soundNum = PlayerPrefs.GetInt("LocalSoundNum");
+                    gameWindow.GetComponent<GameWindow>().ShowSoundTipsTitle();
                 }              
             }
             else
@@ -297,6 +298,7 @@ public class GameMgr : MonoBehaviour
         canOnClick = true;
         maxNumBtnNum = 3;
         soundNum = 0;
+        gameWindow.GetComponent<GameWindow>().ShowSoundTipsTitle();
         isSoundReward = false;
         isContinuar = true;
         mergerFour = false;
@@ -367,6 +369,8 @@ public class GameMgr : MonoBehaviour
     /// </summary>
     IEnumerator CreateAllNumBtn()
     {
+        // A fresh board can revive once, whatever flag was saved with the last one.
+        isCanRevive = true;
         //计数
         int count = 0;
         numArr = new int[5, 5];
@@ -502,9 +506,9 @@ public class GameMgr : MonoBehaviour
                     return;
                 }
 
-                JudgeFingerTip(onClickNumBtnObj.state);
-
                 onClickNumBtnObj.GetComponent<NumBtn>().UpdateState(1);
+
+                JudgeFingerTip(onClickNumBtnObj.state);
 
                 MusicMgr._Instance.PlaySoundEffect(SoundEffectList.firstOnClick);
             }
@@ -1385,8 +1389,8 @@ public class GameMgr : MonoBehaviour
             }
         }
         int count = 0;
-        // Only values 1 to 14 are carried over. 15 ends the game, so it never reaches here.
-        for (int i = 1; i < 15; i++)
+        // Every value, 1 to 15, is carried over: a 15 ends the game and can still be revived.
+        for (int i = 1; i < 16; i++)
         {
             for (int j = 0; j < numList.Count; j++)
             {

@@ -46,6 +46,8 @@ public class GameWindow : MonoBehaviour
         gameObject.SetActive(true);
         gameOverWindow.SetActive(false);
         stopWindow.SetActive(false);
+        // -2 shows the ticker again that the game-over window hid.
+        RollInfo._Instance.SetPosition(-2);
 
         // Reads "merges left until a prop"; with soundNum 3 it shows 10 - 1 - 3 = 6.
         soundTipsTitle.text = "还差合成" + (10 - 1 - GameMgr._Instance.soundNum) + "次，即可获得道具。";
@@ -221,6 +223,7 @@ public class GameWindow : MonoBehaviour
         // Both windows are closed because a replay can come from either.
         WindowAction._Instance.HideWindowAction(stopWindow.transform);
         WindowAction._Instance.HideWindowAction(gameOverWindow.transform);
+        RollInfo._Instance.SetPosition(-2);
     }
 
     //生成花朵

@@ -27,6 +27,16 @@ public class AndroidLayerTests
     }
 
     [Fact]
+    public void TickerComesBackWhenPlayAgainClosesTheGameOverWindow()
+    {
+        using Game game = new Game(NumberBoardEndTests.LastPairBoard);
+        game.Do("wait 1.1", "tap 0 0", "tap 0 0", "wait 5");
+        Assert.False(RollInfo._Instance.gameObject.activeSelf);
+        game.Do("send GameWindow AgainGame");
+        Assert.True(RollInfo._Instance.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void SignInButtonAndTipThenTheFourRotatingTitlesAndTipsThatHide()
     {
         using Game game = new Game("NoviceGuidance", "False");

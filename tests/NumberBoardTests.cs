@@ -98,6 +98,8 @@ public class NumberBoardTests
         Assert.NotEqual("7", saved);
         Assert.Equal("7", EncryptionAndDecryption.MD5Decrypt(saved));
         Assert.True(Game.Mgr.canOnClick);
+        game.Do("wait 4.5");
+        Assert.True(game.Find<GameWindow>("GameWindow").fingerTip.activeSelf);
     }
 
     [Fact]
@@ -178,6 +180,21 @@ public class NumberBoardEndTests
         Host.Start(1);
         game.Do("wait 0.2");
         Assert.False(Game.Mgr.isCanRevive);
+        PlayerPrefs.SetString("LocalNumData", "");
+        Host.Start(1);
+        game.Do("wait 1.1");
+        Assert.True(Game.Mgr.isCanRevive);
+    }
+
+    [Fact]
+    public void ReviveAfterA15RebuildsAllTwentyFiveValues()
+    {
+        using Game game = new Game(Game.Board("1 2 3 1 2", "2 3 1 2 3", "3 1 2 3 1", "1 2 3 1 1", "14 14 6 2 3"));
+        Over(game);
+        int[] sorted = Game.Mgr.numArr.Cast<int>().OrderBy(n => n).ToArray();
+        game.Do("send GameMgr ReviveGame", "wait 1");
+        Assert.Equal(sorted, Game.Mgr.numArr.Cast<int>());
+        Assert.Equal(25, Game.Mgr.numBtnRect.childCount);
     }
 
     [Fact]
@@ -191,6 +208,7 @@ public class NumberBoardEndTests
         Assert.All(Game.Mgr.numArr.Cast<int>(), n => Assert.InRange(n, 1, 3));
         Assert.Equal("开始游戏！", game.Find<TipsTitleAction>("TipsTitle").text.text);
         Assert.Equal(3, Game.Mgr.maxNumBtnNum);
+        Assert.Equal("还差合成9次，即可获得道具。", game.Text("SoundTipsTitle"));
         game.Do("wait 10", "send GameWindow ShowStopWindow", "wait 0.5", "send GameWindow AgainGame", "wait 1");
         Assert.Equal(2, game.Count("UnityInstruct.ShowAd(1)"));
         Assert.False(Window.stopWindow.activeSelf);
@@ -323,6 +341,7 @@ public class NumberBoardWindowTests
         game.Do("wait 1.1");
         Assert.Equal(rows, Game.Rows());
         Assert.Equal(10, Game.Mgr.maxNumBtnNum);
+        Assert.Equal("还差合成8次，即可获得道具。", game.Text("SoundTipsTitle"));
 
         game.Do("send AndroidStudioCallEvents RetrunPostUserInfo " + Game.UserInfo, "quit");
         Assert.Equal(rows, Game.Rows());

@@ -223,11 +223,10 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Every UI object's transform; sizeDelta is set by the host.</summary>
+    /// <summary>Every UI object's transform.</summary>
     public class RectTransform : Transform
     {
-        public Vector2 sizeDelta;
-
-        public Rect rect { get { return new Rect { width = sizeDelta.x }; } }
+        /// <summary>No layout runs here, so every rect is 0 wide.</summary>
+        public Rect rect { get { return new Rect(); } }
     }
 }

@@ -278,7 +278,6 @@ namespace UnityEngine
             go.transform.localPosition = source.localPosition;
             go.transform.localScale = source.localScale;
             go.transform.localEulerAngles = source.localEulerAngles;
-            ((RectTransform)go.transform).sizeDelta = ((RectTransform)source).sizeDelta;
             foreach (Component c in source.gameObject.components)
             {
                 if (c is Transform) continue;
