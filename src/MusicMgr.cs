@@ -98,6 +98,19 @@ public class MusicMgr : MonoBehaviour
             return;
         }
 
+        // Effects that play on their own instantiated source are not reached by the mute flag on
+        // soundEffect, so none of them is instantiated while effects are off.
+        bool ownSource = effect == SoundEffectList.getCoin
+            || effect == SoundEffectList.goodJob
+            || effect == SoundEffectList.destroyStar
+            || effect == SoundEffectList.clear_10
+            || effect == SoundEffectList.clear_11
+            || effect == SoundEffectList.clear_12;
+        if (ownSource && effectMute)
+        {
+            return;
+        }
+
         AudioClip ac = null;
         switch (effect)
         {
@@ -148,12 +161,6 @@ public class MusicMgr : MonoBehaviour
                 ac = Resources.Load<AudioClip>("Music/SoundEffect/universalSound");
                 break;
             case SoundEffectList.getCoin:
-                // Only getCoin checks effectMute, because it plays on its own instantiated source
-                // that the mute flag on soundEffect does not reach.
-                if (effectMute)
-                {
-                    return;
-                }
                 // Each pooled clip gets its own AudioSource, which is destroyed after 2 s, so
                 // longer clips are cut off.
                 GameObject obj_1 = Instantiate(soundEffectPrefab, transform);
@@ -194,12 +201,7 @@ public class MusicMgr : MonoBehaviour
                 break;
         }
         // Effects that play on their own instantiated source leave the shared soundEffect alone.
-        if (effect != SoundEffectList.getCoin
-            && effect != SoundEffectList.goodJob
-            && effect != SoundEffectList.destroyStar
-            && effect != SoundEffectList.clear_10
-            && effect != SoundEffectList.clear_11
-            && effect != SoundEffectList.clear_12)
+        if (!ownSource)
         {
             soundEffect.clip = ac;
             soundEffect.Play();

@@ -46,11 +46,16 @@ public class StarBoardTests
     public void ClearingAGroupScoresFiveNSquaredWithFlyingScoreStarsThenStarsFallAndColumnsClose()
     {
         using Game game = new Game(Game.Stars(2, 100, 5700, "2.........", "1.3.......", "1122......"));
+        string[] effectSwitch = { "send GameWindow ReturnMainWindow", "send MainWindow ShowSetWindow", "send SetWindow EffectBtnOnClickEvent", "send SetWindow Hide", "send GameMgr PlayGame" };
+        game.Do("wait 1.1");
+        game.Do(effectSwitch);
         Switch(game);
         Assert.Equal("2", Stars.levelTxt.text);
         game.Do("star 2 1");
         Assert.Equal("Music/SoundEffect/noMerger", MusicMgr._Instance.soundEffect.clip.name);
         game.Do("wait 0.1", "star 0 0", "wait 0.5");
+        // Effects are off: MusicMgr holds only its Bgm and SoundEffect sources, no destroyStar one.
+        Assert.Equal(2, MusicMgr._Instance.transform.childCount);
         Assert.Equal(new[] { "+15", "+25", "+5" }, Stars.addScoreStarsRange.GetComponentsText());
         Assert.Equal(145, Stars.score);
         Assert.Equal(Empty(8) + ".3......../222.......", Game.StarRows());
@@ -59,6 +64,10 @@ public class StarBoardTests
         Assert.Equal("145", Stars.scoreTxt.text);
         Assert.Equal("(-350.0, -350.0, 0.0)", Stars.starObjArr[1, 1].transform.localPosition.ToString());
         Assert.True(Stars.canOnClick);
+        game.Do(effectSwitch);
+        game.Do("wait 1.1", "star 0 0", "wait 0.3");
+        // Effects on again: the three cleared stars play on three sources of their own.
+        Assert.Equal(5, MusicMgr._Instance.transform.childCount);
     }
 
     [Fact]
