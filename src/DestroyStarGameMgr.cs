@@ -920,7 +920,9 @@ public class DestroyStarGameMgr : MonoBehaviour
         {
             SetLocalStarData();
         }
-        else {
+        // Only an idle board is rearranged: while stars clear, a level ends or its game-over
+        // window is up, clicks are held and the running sequence finishes on its own.
+        else if (canOnClick) {
             //重新整理星星
             ArrayStar();
         }

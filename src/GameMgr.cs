@@ -371,6 +371,8 @@ public class GameMgr : MonoBehaviour
     {
         // A fresh board can revive once, whatever flag was saved with the last one.
         isCanRevive = true;
+        // Clicks wait until every tile is placed, as a tap looks at its neighbours.
+        canOnClick = false;
         //计数
         int count = 0;
         numArr = new int[5, 5];
@@ -386,6 +388,7 @@ public class GameMgr : MonoBehaviour
             
             count++;
         }
+        canOnClick = true;
         UpdateNumBtnSiblingIndex();
         // A freshly dealt board can already have no moves, so it is checked straight away.
         JudgeGameOver();
@@ -408,6 +411,8 @@ public class GameMgr : MonoBehaviour
     /// </summary>
     IEnumerator CreateLocalAllNumBtn(string[] dataArr)
     {
+        // Clicks wait until every tile is placed, as a tap looks at its neighbours.
+        canOnClick = false;
         //计数
         int count = 0;
 
@@ -424,6 +429,7 @@ public class GameMgr : MonoBehaviour
 
             count++;
         }
+        canOnClick = true;
         UpdateNumBtnSiblingIndex();
 
         // The tutorial moves to its next step only after the scripted board is fully built.
@@ -1028,7 +1034,11 @@ public class GameMgr : MonoBehaviour
             isSoundReward = false;
         }
 
-        JudgeGameOver();
+        // A 15 made by this merge has already ended the game; the end runs only once.
+        if (!isGameOver)
+        {
+            JudgeGameOver();
+        }
     }
 
     /// <summary>
@@ -1427,7 +1437,7 @@ public class GameMgr : MonoBehaviour
 
         isGameOver = false;
         canOnClick = true;
-        // Clicks are unlocked before the rebuild coroutine finishes placing tiles.
+        // The rebuild coroutine holds clicks again until it has placed every tile.
         gameWindow.GetComponent<GameWindow>().Show();
         StartCoroutine(CreateLocalAllNumBtn(reviveList));
         JudgeFingerTip(1);

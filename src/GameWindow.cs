@@ -110,17 +110,21 @@ public class GameWindow : MonoBehaviour
         }
     }
 
+    //数字变化文字的上升动画
+    private Tweener addNumTween;
+
     //显示红包增加图标
     private void AddRedPacketNumText(int num)
     {
         addNumText.gameObject.SetActive(true);
         addNumText.text = "+" + num;
         // The "+n" label is reset to its start each time so repeated gains replay the same 75-unit
-        // rise.
+        // rise; a rise still running is stopped, so its end does not hide the new one.
+        addNumTween.Kill();
         addNumText.transform.localPosition = new Vector3(175, 0, 0);
 
         Vector3 pos = new Vector3(175, 75, 0);
-        Tweener twe = addNumText.transform.DOLocalMove(pos, 0.5f).OnComplete(()=>
+        addNumTween = addNumText.transform.DOLocalMove(pos, 0.5f).OnComplete(()=>
         {
             addNumText.gameObject.SetActive(false);
         });

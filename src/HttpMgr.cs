@@ -77,6 +77,7 @@ public class HttpMgr : MonoBehaviour
                 Debug.Log(request.downloadHandler.text);
                 HttpGetInstruct._Instance.GetInstructEvent(type);
             }
+            request.Dispose();
         }
         else
         {
@@ -118,6 +119,8 @@ public class HttpMgr : MonoBehaviour
                 // time out.
                 CancelInvoke("WaitHongBaoTime");
                 isWaitTimeOut = false;
+                // A reply to an earlier request does not count for this one.
+                isNoWaitTimeOut = false;
                 Invoke("WaitHongBaoTime",waitIntervalTime);
             }
 
@@ -169,7 +172,7 @@ public class HttpMgr : MonoBehaviour
                     }
                 }   
             }
-
+            request.Dispose();
         }
         else
         {

@@ -105,6 +105,8 @@ public class HttpPostInstruct : MonoBehaviour
                 //等待应答，超时则视为红包无效
                 CancelInvoke("WaitHongBaoTime");
                 isWaitTimeOut = false;
+                // A reply to an earlier request does not count for this one.
+                isNoWaitTimeOut = false;
                 // Arms the 0.85 s timeout; CancelInvoke above drops any timer still pending from
                 // an earlier request so only the latest one can fire.
                 Invoke("WaitHongBaoTime", waitIntervalTime);

@@ -52,9 +52,10 @@ public class StarObj : MonoBehaviour
     public void Init(int i, int x, int y)
     {
         // A pooled star may come back with a move or pulse still running, so both are stopped
-        // before it is placed again.
+        // and its size restored before it is placed again.
         starTween.Kill();
         starSequence.Kill();
+        transform.localScale = new Vector3(1, 1, 1);
         posX = x;
         posY = y;
         // The sprite is reloaded only when the kind changes, so reuse with the same kind skips the

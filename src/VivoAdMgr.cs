@@ -108,6 +108,7 @@ public class VivoAdMgr : MonoBehaviour
                 }
             }
         }
+        request.Dispose();
     }
 
     public void SetVivoShowAd()

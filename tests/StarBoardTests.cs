@@ -120,6 +120,9 @@ public class StarBoardTests
         Assert.Equal("3", window.maxLevel.GetComponent<Text>().text);
         Assert.False(window.reviveBtn.gameObject.activeSelf);
         Assert.Equal(1025, Stars.score);
+        // Back from the background with the window up: the level does not end a second time.
+        game.Do("pause", "resume", "wait 4");
+        Assert.Equal(1025, Stars.score);
         game.Do("send GameWindow AgainGame", "wait 1");
         Assert.Equal("1", Stars.levelTxt.text);
         Assert.Equal("2500", Stars.targetScoreTxt.text);

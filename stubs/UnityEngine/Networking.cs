@@ -21,7 +21,7 @@ namespace UnityEngine.Networking
         public override bool isDone { get { return task.IsCompleted; } }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         readonly Func<Task<HttpResponseMessage>> send;
@@ -35,6 +35,9 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(() => client.GetAsync(uri)); }
 
         public static UnityWebRequest Post(string uri, WWWForm form) { return new UnityWebRequest(() => client.PostAsync(uri, new FormUrlEncodedContent(new Dictionary<string, string>()))); }
+
+        // HttpClient holds nothing per request here.
+        public void Dispose() { }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
