@@ -920,8 +920,8 @@ public class DestroyStarGameMgr : MonoBehaviour
         {
             SetLocalStarData();
         }
-        // Only an idle board is rearranged: while stars clear, a level ends or its game-over
-        // window is up, clicks are held and the running sequence finishes on its own.
+        // Only an idle board is rearranged. Clicks are held while stars clear or a level ends,
+        // which finish on their own, and after the game-over window, so no level ends twice.
         else if (canOnClick) {
             //重新整理星星
             ArrayStar();
