@@ -103,7 +103,7 @@ public class AndroidStudioTest : MonoBehaviour
 
     public void SetTAPosition(int x, int y) {
         AndroidJavaClass jo = new AndroidJavaClass("com.midato.md.UnityInstruct");
-        jo.CallStatic("setTAPosition", new object[]{(int)x, (int)y});
+        jo.CallStatic("setTAPosition", new object[]{x, y});
     }
 
     public void ShowAd(int index) {
@@ -128,12 +128,12 @@ public class AndroidStudioTest : MonoBehaviour
                 //10秒后可以重新点击免广告按钮
                 Invoke("UpdateJudge", 10f);
                 AndroidJavaClass jo = new AndroidJavaClass("com.midato.md.UnityInstruct");
-                jo.CallStatic("ShowAd", new object[]{(int)index});
+                jo.CallStatic("ShowAd", new object[]{index});
             }
         }
         else {
             AndroidJavaClass jo = new AndroidJavaClass("com.midato.md.UnityInstruct");
-            jo.CallStatic("ShowAd", new object[]{(int)index});
+            jo.CallStatic("ShowAd", new object[]{index});
         }
         // Any ad request cancels banner rotation; only showing ad 2 schedules it again after 20s.
         CancelInvoke("SwitchBannerAd");
@@ -158,11 +158,11 @@ public class AndroidStudioTest : MonoBehaviour
         if (index == 4 && isOppo) {
             if (PlayerPrefs.GetInt("CanShowDobber", 0) == 1) {
                 AndroidJavaClass jo = new AndroidJavaClass("com.midato.md.UnityInstruct");
-                jo.CallStatic("CloseAd", new object[]{(int)index});
+                jo.CallStatic("CloseAd", new object[]{index});
             }
         }else {
             AndroidJavaClass jo = new AndroidJavaClass("com.midato.md.UnityInstruct");
-            jo.CallStatic("CloseAd", new object[]{(int)index});
+            jo.CallStatic("CloseAd", new object[]{index});
         }
     }
 
@@ -204,7 +204,7 @@ public class AndroidStudioTest : MonoBehaviour
         int index = int.Parse(EncryptionAndDecryption.MD5Decrypt(PlayerPrefs.GetString("PlayerMaxNumBtnNum", defaultNum)));  
 
         AndroidJavaClass jo = new AndroidJavaClass("com.midato.md.UnityInstruct");
-        jo.CallStatic("SetMaxMergeNum", new object[]{(int)index});
+        jo.CallStatic("SetMaxMergeNum", new object[]{index});
     }
 
     /// <summary>获取第一次合成的数</summary>
@@ -228,7 +228,7 @@ public class AndroidStudioTest : MonoBehaviour
     public void UmMergeNum(int num)
     {
         AndroidJavaClass jo = new AndroidJavaClass("com.midato.md.UnityInstruct");
-        jo.CallStatic("umMergeNum", new object[] { (int)num });
+        jo.CallStatic("umMergeNum", new object[] { num });
     }
 
     /// <summary>设置返回文本数据</summary>
@@ -270,7 +270,7 @@ public class AndroidStudioTest : MonoBehaviour
     /// <summary>友盟统计--消消乐通过了某一关</summary>
     public void UmXXLLevel(int level) {
         AndroidJavaClass jo = new AndroidJavaClass("com.midato.md.UnityInstruct");
-        jo.CallStatic("UmXXLLevel", new object[]{(int)level});
+        jo.CallStatic("UmXXLLevel", new object[]{level});
     }
 
     /// <summary>友盟统计--xxl点击锤子</summary>
@@ -329,7 +329,7 @@ public class AndroidStudioTest : MonoBehaviour
     {
         Debug.LogError("POST请求是否发放红包");
         AndroidJavaClass jo = new AndroidJavaClass("com.midato.md.UnityInstruct");
-        jo.CallStatic("postProbability", new object[]{(int)index});
+        jo.CallStatic("postProbability", new object[]{index});
     }
 
 
@@ -338,7 +338,7 @@ public class AndroidStudioTest : MonoBehaviour
     {
         Debug.LogError("POST请求是否发放红包");
         AndroidJavaClass jo = new AndroidJavaClass("com.midato.md.UnityInstruct");
-        jo.CallStatic("postHongbao", new object[]{(int)index});
+        jo.CallStatic("postHongbao", new object[]{index});
     }
 
     /// <summary>更新游戏广告，使用新手教程之后，修改广告注入策略文本编码传给原生,之后再调用自动获取数据接口进行广告注入</summary>
@@ -350,7 +350,7 @@ public class AndroidStudioTest : MonoBehaviour
         string ss = getUpdateGameAdStr(index);
         Debug.LogError("传输文本内容为:" + ss);
         AndroidJavaClass jo = new AndroidJavaClass("com.midato.md.UnityInstruct");
-        jo.CallStatic("updateGameAd", new object[]{(string)ss});
+        jo.CallStatic("updateGameAd", new object[]{ss});
     }
 
     private string getUpdateGameAdStr(int num) {
