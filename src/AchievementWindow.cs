@@ -73,7 +73,7 @@ public class AchievementWindow : MonoBehaviour
     {
         for (int i = 0; i < achievementList.Count; i++)
         {
-            achievementList[i].GetComponent<Achievement>().Init(i + 8);
+            achievementList[i].Init(i + 8);
         }
     }
 

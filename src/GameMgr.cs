@@ -493,7 +493,7 @@ public class GameMgr : MonoBehaviour
 
                 // A universal tile cannot start a merge itself. It only joins a group started from
                 // a numbered tile.
-                if (onClickNumBtnObj.GetComponent<NumBtn>().isUniversal)
+                if (onClickNumBtnObj.isUniversal)
                 {
                     MusicMgr._Instance.PlaySoundEffect(SoundEffectList.noMerger);
                     return;
@@ -502,7 +502,7 @@ public class GameMgr : MonoBehaviour
                 numBtnsList = GetNumBtnList(onClickNumBtnObj.arrPosition);
                 // Resets the tapped tile to 0 so that a later UpdateState(1) is what marks it as
                 // selected for the second tap.
-                onClickNumBtnObj.GetComponent<NumBtn>().state = 0;
+                onClickNumBtnObj.state = 0;
 
                 // A group of one means nothing is connected, so there is no merge.
                 if (numBtnsList.Count == 1)
@@ -512,7 +512,7 @@ public class GameMgr : MonoBehaviour
                     return;
                 }
 
-                onClickNumBtnObj.GetComponent<NumBtn>().UpdateState(1);
+                onClickNumBtnObj.UpdateState(1);
 
                 JudgeFingerTip(onClickNumBtnObj.state);
 
@@ -533,7 +533,7 @@ public class GameMgr : MonoBehaviour
                 }
             }
 
-            if (onClickNumBtnObj.GetComponent<NumBtn>().isUniversal)
+            if (onClickNumBtnObj.isUniversal)
             {
                 MusicMgr._Instance.PlaySoundEffect(SoundEffectList.noMerger);
                 return;
@@ -563,9 +563,9 @@ public class GameMgr : MonoBehaviour
         // the surviving tile.
         List<NumBtn> arrTarget = new List<NumBtn>();
 
-        onClickNumBtnObj.GetComponent<NumBtn>().state = 1;
+        onClickNumBtnObj.state = 1;
         onClickNumBtnObj.arrMovePosition = onClickNumBtnObj.transform.localPosition;
-        arrTarget.Add(onClickNumBtnObj.GetComponent<NumBtn>());
+        arrTarget.Add(onClickNumBtnObj);
 
         JudgeAddNumBtnList(arrTarget, (int)pos.x, (int)pos.y);
         return arrTarget;

@@ -94,7 +94,7 @@ public class NumBtn : MonoBehaviour
         if (!GameMgr._Instance.canOnClick) {
             return;
         }
-        GameMgr._Instance.OnClickNumBtnEvent(transform.GetComponent<NumBtn>());
+        GameMgr._Instance.OnClickNumBtnEvent(this);
     }
 
     /// <summary>
