@@ -608,7 +608,6 @@ public class DestroyStarGameMgr : MonoBehaviour
     //判断关卡是否结束
     bool JudgeLevelOver()
     {
-        bool judgeOver = true;
         for (int i = 0; i < 10; i++)
         {
             //如果该列有值
@@ -634,7 +633,7 @@ public class DestroyStarGameMgr : MonoBehaviour
                 }
             }
         }
-        return judgeOver;
+        return true;
     }
     //获取剩余星星列表
     List<StarObj> GetSurplusStarList()

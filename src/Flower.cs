@@ -53,7 +53,7 @@ public class Flower : MonoBehaviour
 
         // flag mirrors the horizontal burst: up to 699 units right, or left when right is false.
         Vector3 pos = transform.localPosition + new Vector3(flag * Random.Range(0,700),Random.Range(-300, 900),0);
-        Tween twe = transform.DOLocalMove(pos, 0.5f).OnComplete(()=>
+        transform.DOLocalMove(pos, 0.5f).OnComplete(()=>
         {
             Vector3 pos1 = transform.localPosition + new Vector3(0, -360, 0);
             transform.DOLocalMove(pos1, 1.2f);

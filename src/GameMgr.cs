@@ -913,8 +913,7 @@ public class GameMgr : MonoBehaviour
     {
         GameObject obj = Instantiate(mergeEffectPrefab, numBtnRect);
 
-        Vector3 pos = new Vector3(onClickNumBtnObj.transform.localPosition.x, onClickNumBtnObj.transform.localPosition.y, onClickNumBtnObj.transform.localPosition.z);
-        obj.GetComponent<MergeEffect>().InitEffect(pos);
+        obj.GetComponent<MergeEffect>().InitEffect(onClickNumBtnObj.transform.localPosition);
     }
 
     /// <summary>

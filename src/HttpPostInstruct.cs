@@ -182,8 +182,7 @@ public class HttpPostInstruct : MonoBehaviour
                     return;
                 }
                 // Only the string "1" counts as allowed; any other value means no red packet.
-                bool judge = jsonobj_3.ToString() == "1" ? true : false;
-                ProbabilityEvent(judge);
+                ProbabilityEvent(jsonobj_3.ToString() == "1");
                 break;
             case (PostInstruct.Hongbao):
                 //触发收红包

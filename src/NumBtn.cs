@@ -131,8 +131,7 @@ public class NumBtn : MonoBehaviour
         }
         else if (state == 1 && index == 0)
         {
-            Vector3 v3 = defaultPosition;
-            transform.DOLocalMove(v3, 0.1f);
+            transform.DOLocalMove(defaultPosition, 0.1f);
         }
 
         //更改当前数值按钮的状态

@@ -89,20 +89,18 @@ public class PropsReward : MonoBehaviour
         // A false reply does nothing here; the reward path for it lies elsewhere.
         if (judge)
         {
-            RewardType type = RewardType.RedPacket;
             // The 1.2 s delay lets the reward tile appear before the red packet window opens.
             Invoke("ShowRedPacketWindow", 1.2f);
             Init();
             GameMgr._Instance.canOnClick = false;
-            GameMgr._Instance.CreateReward(rewardTargetObj, type);
+            GameMgr._Instance.CreateReward(rewardTargetObj, RewardType.RedPacket);
         }
     }
 
     public void RewardCoinEvent()
     {
-        RewardType type = RewardType.Coin;
         GameMgr._Instance.canOnClick = false;
-        GameMgr._Instance.CreateReward(rewardTargetObj, type);
+        GameMgr._Instance.CreateReward(rewardTargetObj, RewardType.Coin);
     }
 
     //显示红包窗口

@@ -135,7 +135,7 @@ public class RedPacketWindowAction : MonoBehaviour
     {
         // Each loop restarts the light sweep from its original position, so the glint keeps
         // sliding toward x 500 again and again.
-        Tweener m = rpbAcceptBtnLight.transform.DOLocalMove(new Vector3(500, 0, 0), 1).SetLoops(-1);
+        rpbAcceptBtnLight.transform.DOLocalMove(new Vector3(500, 0, 0), 1).SetLoops(-1);
     }
 
     // 标题动作
@@ -210,7 +210,7 @@ public class RedPacketWindowAction : MonoBehaviour
                 Vector3 point1 = new Vector3(100f, 350, 0);
                 Vector3 point2 = new Vector3(0, 150, 0);
                 Vector3[] roadPoints = {point1, point2};
-                Tween tween = redPacketBg.transform.DOLocalPath(roadPoints, .2f, PathType.CatmullRom, PathMode.Full3D, 10)
+                redPacketBg.transform.DOLocalPath(roadPoints, .2f, PathType.CatmullRom, PathMode.Full3D, 10)
                     .SetEase(Ease.Linear).OnComplete(() => { WindowAction._Instance.ShowWindowAction(redPacketBg.transform); });
                 break;
         }

@@ -158,8 +158,7 @@ public class RollInfo : MonoBehaviour
     {
         string name = GetComputerPlayerName._Instance.GetName();
         double redNum = GetHongbaoNum();
-        string outInfo = name + " 通过提现获得了" + redNum + "元 微信红包";
-        return outInfo;
+        return name + " 通过提现获得了" + redNum + "元 微信红包";
     }
 
     //得到红包数量

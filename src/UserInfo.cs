@@ -154,7 +154,7 @@ public class UserInfo : MonoBehaviour
             siginInBtn.SetActive(false);
         }
 
-        isSigned = int.Parse(data["is_signed"].ToString()) == 1 ? true : false;
+        isSigned = int.Parse(data["is_signed"].ToString()) == 1;
         if (isSigned)
         {
             //已经签到
