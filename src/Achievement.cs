@@ -37,7 +37,7 @@ public class Achievement : MonoBehaviour
         if (index > GameMgr._Instance.playerMaxNumBtnNum)
         {
             // Locked achievements use the icon named -1.
-            icon.sprite = Resources.Load<Sprite>("Texture/Achievement/Icon/" + -1);
+            icon.sprite = Resources.Load<Sprite>("Texture/Achievement/Icon/-1");
             text1.text = "合到" + index;
             isComplete.SetActive(false);
         }

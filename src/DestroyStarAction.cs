@@ -84,7 +84,7 @@ public class DestroyStarAction : MonoBehaviour
         // Random.Range on ints excludes the maximum, so the scale is 0.5 or 0.6.
         tempScale = Random.Range(5, 7) / 10.0f;
         // Alpha is 0.7 to 1.0 in steps of 0.1, since the integer range is 7 to 10.
-        tempAlpha = Random.Range(7, 1 * 11) / 10.0f;
+        tempAlpha = Random.Range(7, 11) / 10.0f;
         img.sprite = Resources.Load<Sprite>("Texture/DestroyStar/e" + colorIndex);
         img.transform.localPosition = Vector3.zero;
         img.transform.localScale = new Vector3(tempScale, tempScale, 1);
@@ -114,7 +114,7 @@ public class DestroyStarAction : MonoBehaviour
         }
         tempX = Random.Range(150, 300);
         // tempY is -300 to -26, so every sprite ends below its start.
-        tempY = Random.Range(-300, 1 * -25);
+        tempY = Random.Range(-300, -25);
 
         // The middle point rises by half the final drop, which makes an arc: tempX 200 and tempY
         // -100 give (±100, 50) and then (±200, -100).

@@ -45,7 +45,7 @@ public class PropsRewardAction : MonoBehaviour
     {
         switch (rewardType)
         {
-            case RewardType.UniversalNumBtn: img.sprite = Resources.Load<Sprite>("Texture/NumBtnNum/" + -1 + "." + 1); break;
+            case RewardType.UniversalNumBtn: img.sprite = Resources.Load<Sprite>("Texture/NumBtnNum/-1.1"); break;
         }
     }
     /// <summary>

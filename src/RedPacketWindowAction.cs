@@ -278,7 +278,7 @@ public class RedPacketWindowAction : MonoBehaviour
             {
                 isShowAd = showAdMaxNum;
                 // 展示插屏广告
-                AndroidStudioTest._Instance.ShowAd(1);
+                AndroidStudioTest._Instance.ShowAd(AdType.INSERT);
             }
             else
             {
