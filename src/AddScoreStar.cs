@@ -24,21 +24,21 @@ public class AddScoreStar : MonoBehaviour
         // Two infinite loops squash X and Y in opposite phase. They are created only once per
         // pooled object, through isInit, so reuse never stacks tweens.
         transform.localScale = new Vector3(1,0.8f,1);
-        Sequence cScale = DOTween.Sequence();
-        Tween l = transform.DOScaleX(0.75f,scaleTime);
-        Tween l2 = transform.DOScaleX(1,scaleTime);
-        cScale.Append(l);
-        cScale.Append(l2);
-        cScale.SetEase(Ease.Linear);
-        cScale.SetLoops(-1);
+        Sequence scaleX = DOTween.Sequence();
+        Tween shrinkX = transform.DOScaleX(0.75f,scaleTime);
+        Tween growX = transform.DOScaleX(1,scaleTime);
+        scaleX.Append(shrinkX);
+        scaleX.Append(growX);
+        scaleX.SetEase(Ease.Linear);
+        scaleX.SetLoops(-1);
         
-        Sequence cScale1 = DOTween.Sequence();
-        Tween l1 = transform.DOScaleY(1,scaleTime);
-        Tween l3 = transform.DOScaleY(0.75f,scaleTime);
-        cScale1.Append(l1);
-        cScale1.Append(l3);
-        cScale1.SetEase(Ease.Linear);
-        cScale1.SetLoops(-1);
+        Sequence scaleY = DOTween.Sequence();
+        Tween growY = transform.DOScaleY(1,scaleTime);
+        Tween shrinkY = transform.DOScaleY(0.75f,scaleTime);
+        scaleY.Append(growY);
+        scaleY.Append(shrinkY);
+        scaleY.SetEase(Ease.Linear);
+        scaleY.SetLoops(-1);
     }
 
     // 初始化属性

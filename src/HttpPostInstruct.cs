@@ -143,9 +143,9 @@ public class HttpPostInstruct : MonoBehaviour
     ///  <param name="input"></param>
     public void PostInstructEvent(PostInstruct index, string input)
     {
-        JsonData jsonObj_1 = JsonMapper.ToObject(input);
+        JsonData response = JsonMapper.ToObject(input);
         //是否应答正常
-        if (jsonObj_1["status"].ToString() != "200")
+        if (response["status"].ToString() != "200")
         {
             return;
         }
@@ -158,8 +158,8 @@ public class HttpPostInstruct : MonoBehaviour
                 break;
             case (PostInstruct.UserInfo):
                 //配置完成（写入数据）
-                JsonData jsonObj_2 = jsonObj_1["result"];
-                UserInfo._Instance.InitUserInfo(jsonObj_2);
+                JsonData userInfo = response["result"];
+                UserInfo._Instance.InitUserInfo(userInfo);
                 break;
             case (PostInstruct.Probability):
                 // A reply after the 0.85 s timeout is dropped, as the caller already got "no
@@ -172,7 +172,7 @@ public class HttpPostInstruct : MonoBehaviour
                 isNoWaitTimeOut = true;
                 //下发红包
                 //是否可以发红包 不可以：fals 可以：true
-                JsonData jsonobj_3 = jsonObj_1["result"]["is_send"];
+                JsonData isSend = response["result"]["is_send"];
 
                 // During the novice guide the is_send flag is ignored and a red packet of type 2
                 // is requested directly.
@@ -182,14 +182,14 @@ public class HttpPostInstruct : MonoBehaviour
                     return;
                 }
                 // Only the string "1" counts as allowed; any other value means no red packet.
-                ProbabilityEvent(jsonobj_3.ToString() == "1");
+                ProbabilityEvent(isSend.ToString() == "1");
                 break;
             case (PostInstruct.Hongbao):
                 //触发收红包
 
-                JsonData jsonobj_4 = jsonObj_1["result"];
+                JsonData hongbao = response["result"];
                 //写入数据
-                UserInfo._Instance.GetHongBao(jsonobj_4, hongbao_type);
+                UserInfo._Instance.GetHongBao(hongbao, hongbao_type);
                 break;
             default:
                 break;

@@ -163,41 +163,41 @@ public class MusicMgr : MonoBehaviour
             case SoundEffectList.getCoin:
                 // Each pooled clip gets its own AudioSource, which is destroyed after 2 s, so
                 // longer clips are cut off.
-                GameObject obj_1 = Instantiate(soundEffectPrefab, transform);
-                obj_1.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/getCoin");
-                obj_1.GetComponent<AudioSource>().Play();
-                StartCoroutine(DestroyObj(obj_1));
+                GameObject getCoinObj = Instantiate(soundEffectPrefab, transform);
+                getCoinObj.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/getCoin");
+                getCoinObj.GetComponent<AudioSource>().Play();
+                StartCoroutine(DestroyObj(getCoinObj));
                 break;
             case SoundEffectList.goodJob:
-                GameObject obj_2 = Instantiate(soundEffectPrefab, transform);
-                obj_2.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/voicce_hit03_goodjob");
-                obj_2.GetComponent<AudioSource>().Play();
-                obj_2.GetComponent<AudioSource>().volume = 0.2f;
-                StartCoroutine(DestroyObj(obj_2));
+                GameObject goodJobObj = Instantiate(soundEffectPrefab, transform);
+                goodJobObj.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/voicce_hit03_goodjob");
+                goodJobObj.GetComponent<AudioSource>().Play();
+                goodJobObj.GetComponent<AudioSource>().volume = 0.2f;
+                StartCoroutine(DestroyObj(goodJobObj));
                 break;
             case SoundEffectList.destroyStar:
-                GameObject obj_3 = Instantiate(soundEffectPrefab, transform);
-                obj_3.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/destroyStar");
-                obj_3.GetComponent<AudioSource>().Play();
-                StartCoroutine(DestroyObj(obj_3));
+                GameObject destroyStarObj = Instantiate(soundEffectPrefab, transform);
+                destroyStarObj.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/destroyStar");
+                destroyStarObj.GetComponent<AudioSource>().Play();
+                StartCoroutine(DestroyObj(destroyStarObj));
                 break;
             case SoundEffectList.clear_10:
-                GameObject obj_4 = Instantiate(soundEffectPrefab, transform);
-                obj_4.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/clear_10");
-                obj_4.GetComponent<AudioSource>().Play();
-                StartCoroutine(DestroyObj(obj_4));
+                GameObject clear10Obj = Instantiate(soundEffectPrefab, transform);
+                clear10Obj.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/clear_10");
+                clear10Obj.GetComponent<AudioSource>().Play();
+                StartCoroutine(DestroyObj(clear10Obj));
                 break;
             case SoundEffectList.clear_11:
-                GameObject obj_5 = Instantiate(soundEffectPrefab, transform);
-                obj_5.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/clear_11");
-                obj_5.GetComponent<AudioSource>().Play();
-                StartCoroutine(DestroyObj(obj_5));
+                GameObject clear11Obj = Instantiate(soundEffectPrefab, transform);
+                clear11Obj.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/clear_11");
+                clear11Obj.GetComponent<AudioSource>().Play();
+                StartCoroutine(DestroyObj(clear11Obj));
                 break;
             case SoundEffectList.clear_12:
-                GameObject obj_6 = Instantiate(soundEffectPrefab, transform);
-                obj_6.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/clear_12");
-                obj_6.GetComponent<AudioSource>().Play();
-                StartCoroutine(DestroyObj(obj_6));
+                GameObject clear12Obj = Instantiate(soundEffectPrefab, transform);
+                clear12Obj.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/SoundEffect/clear_12");
+                clear12Obj.GetComponent<AudioSource>().Play();
+                StartCoroutine(DestroyObj(clear12Obj));
                 break;
         }
         // Effects that play on their own instantiated source leave the shared soundEffect alone.
