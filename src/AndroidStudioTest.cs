@@ -347,10 +347,10 @@ public class AndroidStudioTest : MonoBehaviour
         int num = 5;
         string defaultNum = EncryptionAndDecryption.MD5Encrypt(num.ToString());
         int index = int.Parse(EncryptionAndDecryption.MD5Decrypt(PlayerPrefs.GetString("PlayerMaxNumBtnNum", defaultNum)));  
-        string ss = getUpdateGameAdStr(index);
-        Debug.LogError("传输文本内容为:" + ss);
+        string adStr = getUpdateGameAdStr(index);
+        Debug.LogError("传输文本内容为:" + adStr);
         AndroidJavaClass jo = new AndroidJavaClass("com.midato.md.UnityInstruct");
-        jo.CallStatic("updateGameAd", new object[]{ss});
+        jo.CallStatic("updateGameAd", new object[]{adStr});
     }
 
     private string getUpdateGameAdStr(int num) {

@@ -27,23 +27,23 @@ public class DestroyStarAction : MonoBehaviour
     //初始化物体
     void InitObj()
     {
-        float addScore = 0;
+        float direction = 0;
         for (int i = 0; i < eStarNum; i++)
         {
             // eStarNum / 2 is integer division, so with 5 sprites the first 2 spin one way and the
             // other 3 spin the opposite way.
             if (i < eStarNum / 2)
             {
-                addScore = -1;
+                direction = -1;
             }
             else
             {
-                addScore = 1;
+                direction = 1;
             }
             // The spin tweens loop forever (SetLoops(-1)), so they are created only once per
             // pooled object and keep running across reuses.
             Image tempImg = Instantiate(eStarPrefab, transform).transform.GetComponent<Image>();
-            Tweener tempTween = tempImg.transform.DORotate(new Vector3(0, 0, addScore * -360), rotateActionTime, RotateMode.FastBeyond360);
+            Tweener tempTween = tempImg.transform.DORotate(new Vector3(0, 0, direction * -360), rotateActionTime, RotateMode.FastBeyond360);
             tempTween.SetEase(Ease.Linear);
             tempTween.SetLoops(-1);
             eStarList.Add(tempImg);
@@ -105,12 +105,12 @@ public class DestroyStarAction : MonoBehaviour
 
         float tempX = 0;
         float tempY = 0;
-        float tempF = 1;
+        float direction = 1;
         // This uses the same split as InitObj, so the sprites that spin one way also fly to one
         // side.
         if (index < eStarNum / 2)
         {
-            tempF = -1;
+            direction = -1;
         }
         tempX = Random.Range(150, 300);
         // tempY is -300 to -26, so every sprite ends below its start.
@@ -118,8 +118,8 @@ public class DestroyStarAction : MonoBehaviour
 
         // The middle point rises by half the final drop, which makes an arc: tempX 200 and tempY
         // -100 give (±100, 50) and then (±200, -100).
-        tempV1 = new Vector3(tempF * (tempX / 2), Mathf.Abs(tempY * 0.5f));
-        tempV2 = new Vector3(tempF * tempX, tempY);
+        tempV1 = new Vector3(direction * (tempX / 2), Mathf.Abs(tempY * 0.5f));
+        tempV2 = new Vector3(direction * tempX, tempY);
         vectorArr[0] = Vector3.zero;
         vectorArr[1] = tempV1;
         vectorArr[2] = tempV2;

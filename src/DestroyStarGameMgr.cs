@@ -744,12 +744,12 @@ public class DestroyStarGameMgr : MonoBehaviour
     IEnumerator UpdateScoreText(int addScore)
     {
         // Counts up from the text on screen, not from score, because score already includes this
-        // gain. The local targetScore hides the field.
+        // gain.
         int temp = int.Parse(scoreTxt.text);
         // The count goes up in about 10 steps of addScore / 10, with at least 1 per step: 500 goes
         // up by 50 every 0.02 s.
         int tempScore = addScore / updateScoreTextNum;
-        int targetScore = temp + addScore;
+        int endScore = temp + addScore;
         if (tempScore == 0)
         {
             tempScore = 1;
@@ -757,9 +757,9 @@ public class DestroyStarGameMgr : MonoBehaviour
         while (true)
         {
             temp += tempScore;
-            if (temp >= targetScore)
+            if (temp >= endScore)
             {
-                temp = targetScore;
+                temp = endScore;
                 scoreTxt.text = temp.ToString();
                 break;
             }

@@ -126,7 +126,7 @@ public class GameMgr : MonoBehaviour
         isCanRevive = bool.Parse(PlayerPrefs.GetString("PlayerCanRevive", "True"));
     }
 
-    private float tempNum;
+    private float clickLockTime;
     /// <summary>
     /// Acts as a watchdog on the click lock. If canOnClick stays false for more than 3 seconds
     /// while the game is not over, it is forced back on, so a lost unlock cannot freeze the board.
@@ -142,13 +142,13 @@ public class GameMgr : MonoBehaviour
 
         if (canOnClick)
         {
-            tempNum = 0;
+            clickLockTime = 0;
             return;
         }
         if (!isGameOver)
         {
-            tempNum += Time.deltaTime;
-            if (tempNum > 3)
+            clickLockTime += Time.deltaTime;
+            if (clickLockTime > 3)
             {
                 canOnClick = true;
             }
@@ -575,7 +575,7 @@ public class GameMgr : MonoBehaviour
     /// <summary>
     /// 递归遍历判断是否添加到方块集
     /// </summary>
-    private void JudgeAddNumBtnList(List<NumBtn> l, int x, int y)
+    private void JudgeAddNumBtnList(List<NumBtn> list, int x, int y)
     {
         if (x > 0)
         {
@@ -586,10 +586,10 @@ public class GameMgr : MonoBehaviour
                 numObjArr[x - 1, y].GetComponent<NumBtn>().arrMovePosition = numObjArr[x, y].transform.localPosition;
 
                 //添加进集合
-                l.Add(numObjArr[x - 1, y].GetComponent<NumBtn>());
+                list.Add(numObjArr[x - 1, y].GetComponent<NumBtn>());
 
                 //再添加进集合
-                JudgeAddNumBtnList(l, x - 1, y);
+                JudgeAddNumBtnList(list, x - 1, y);
             }
             else if (numObjArr[x - 1, y].GetComponent<NumBtn>().isUniversal && numObjArr[x - 1, y].GetComponent<NumBtn>().state == 0)
             {
@@ -601,10 +601,10 @@ public class GameMgr : MonoBehaviour
                 numObjArr[x - 1, y].GetComponent<NumBtn>().arrMovePosition = numObjArr[x, y].transform.localPosition;
 
                 //添加进集合
-                l.Add(numObjArr[x - 1, y].GetComponent<NumBtn>());
+                list.Add(numObjArr[x - 1, y].GetComponent<NumBtn>());
 
                 //再添加进集合
-                JudgeAddNumBtnList(l, x - 1, y);
+                JudgeAddNumBtnList(list, x - 1, y);
             }
         }
 
@@ -616,10 +616,10 @@ public class GameMgr : MonoBehaviour
                 numObjArr[x + 1, y].GetComponent<NumBtn>().arrMovePosition = numObjArr[x, y].transform.localPosition;
 
                 //添加进集合
-                l.Add(numObjArr[x + 1, y].GetComponent<NumBtn>());
+                list.Add(numObjArr[x + 1, y].GetComponent<NumBtn>());
 
                 //再添加进集合
-                JudgeAddNumBtnList(l, x + 1, y);
+                JudgeAddNumBtnList(list, x + 1, y);
             }
             else if (numObjArr[x + 1, y].GetComponent<NumBtn>().isUniversal && numObjArr[x + 1, y].GetComponent<NumBtn>().state == 0)
             {
@@ -631,10 +631,10 @@ public class GameMgr : MonoBehaviour
                 numObjArr[x + 1, y].GetComponent<NumBtn>().arrMovePosition = numObjArr[x, y].transform.localPosition;
 
                 //添加进集合
-                l.Add(numObjArr[x + 1, y].GetComponent<NumBtn>());
+                list.Add(numObjArr[x + 1, y].GetComponent<NumBtn>());
 
                 //再添加进集合
-                JudgeAddNumBtnList(l, x + 1, y);
+                JudgeAddNumBtnList(list, x + 1, y);
             }
         }
 
@@ -646,10 +646,10 @@ public class GameMgr : MonoBehaviour
                 numObjArr[x, y - 1].GetComponent<NumBtn>().arrMovePosition = numObjArr[x, y].transform.localPosition;
 
                 //添加进集合
-                l.Add(numObjArr[x, y - 1].GetComponent<NumBtn>());
+                list.Add(numObjArr[x, y - 1].GetComponent<NumBtn>());
 
                 //再添加进集合
-                JudgeAddNumBtnList(l, x, y - 1);
+                JudgeAddNumBtnList(list, x, y - 1);
             }
             else if (numObjArr[x, y - 1].GetComponent<NumBtn>().isUniversal && numObjArr[x, y - 1].GetComponent<NumBtn>().state == 0)
             {
@@ -661,10 +661,10 @@ public class GameMgr : MonoBehaviour
                 numObjArr[x, y - 1].GetComponent<NumBtn>().arrMovePosition = numObjArr[x, y].transform.localPosition;
 
                 //添加进集合
-                l.Add(numObjArr[x, y - 1].GetComponent<NumBtn>());
+                list.Add(numObjArr[x, y - 1].GetComponent<NumBtn>());
 
                 //再添加进集合
-                JudgeAddNumBtnList(l, x, y - 1);
+                JudgeAddNumBtnList(list, x, y - 1);
             }
         }
 
@@ -676,10 +676,10 @@ public class GameMgr : MonoBehaviour
                 numObjArr[x, y + 1].GetComponent<NumBtn>().arrMovePosition = numObjArr[x, y].transform.localPosition;
 
                 //添加进集合
-                l.Add(numObjArr[x, y + 1].GetComponent<NumBtn>());
+                list.Add(numObjArr[x, y + 1].GetComponent<NumBtn>());
 
                 //再添加进集合
-                JudgeAddNumBtnList(l, x, y + 1);
+                JudgeAddNumBtnList(list, x, y + 1);
             }
             else if (numObjArr[x, y + 1].GetComponent<NumBtn>().isUniversal && numObjArr[x, y + 1].GetComponent<NumBtn>().state == 0)
             {
@@ -691,10 +691,10 @@ public class GameMgr : MonoBehaviour
                 numObjArr[x, y + 1].GetComponent<NumBtn>().arrMovePosition = numObjArr[x, y].transform.localPosition;
 
                 //添加进集合
-                l.Add(numObjArr[x, y + 1].GetComponent<NumBtn>());
+                list.Add(numObjArr[x, y + 1].GetComponent<NumBtn>());
 
                 //再添加进集合
-                JudgeAddNumBtnList(l, x, y + 1);
+                JudgeAddNumBtnList(list, x, y + 1);
             }
         }
     }
