@@ -138,7 +138,7 @@ public class AndroidStudioCallEvents : MonoBehaviour
     public void ClearMaxMergeNum()
     {
         int maxNum = 5;
-        // The stored max is saved as an MD5 of 5, while the in-memory value is set to 0.
+        // The stored max is saved as 5, encrypted, while the in-memory value is set to 0.
         string md5Str = EncryptionAndDecryption.MD5Encrypt(maxNum.ToString());
 
         PlayerPrefs.SetString("PlayerMaxNumBtnNum", md5Str);

@@ -199,7 +199,7 @@ public class AndroidStudioTest : MonoBehaviour
     {
         int num = 5;
         string defaultNum = EncryptionAndDecryption.MD5Encrypt(num.ToString());
-        // The stored maximum is saved MD5-processed; when nothing is stored, the default value 5
+        // The stored maximum is saved encrypted; when nothing is stored, the default value 5
         // is used.
         int index = int.Parse(EncryptionAndDecryption.MD5Decrypt(PlayerPrefs.GetString("PlayerMaxNumBtnNum", defaultNum)));  
 
